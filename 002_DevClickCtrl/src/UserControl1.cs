@@ -32,6 +32,9 @@ namespace DevClickCtrl
         public static readonly DependencyProperty ProductNameProperty =
             DependencyProperty.Register("ProductName", typeof(string), typeof(UserControl1),
             new PropertyMetadata("", OnProductNameChanged));
+        public static readonly DependencyProperty DevImageSourceProperty =
+            DependencyProperty.Register("DevImageSource", typeof(ImageSource), typeof(UserControl1),
+            new PropertyMetadata(null, OnDevImageSourceChanged));
 
         /// <summary>
         /// Adding and removing go through the routed-event store, so handlers attached in XAML and
