@@ -176,7 +176,7 @@ namespace BriteTix
                         Step1panel.Opacity = 1;
                         Step2panel.Opacity = 1;
 
-                        step1image.StepComplete = false;
+                        step2image.StepComplete = false;
                     }
                 }
                 else if (stepnum == 1)
