@@ -3,8 +3,8 @@
  * keyboard input into one bubbling routed Click event. A left mouse press and the Return key both
  * go through RaiseClickEvent, so the host screen handles them the same way. Hover and focus swap
  * the background SVG to the focused file, and leaving either one puts back the normal file. The
- * displayed name and image are kept in private fields, which the change callbacks and property
- * setters write straight into the named XAML elements.
+ * displayed name and image are kept in private fields, which the change callbacks and the image
+ * setter write straight into the named XAML elements.
  */
 using System;
 using System.Windows;
@@ -111,7 +111,7 @@ namespace DevClickCtrl
 
         {
             get { return devproductname; }
-            set { devproductname = value; }
+            set { SetValue(ProductNameProperty, value); }
         }
 
         /// <summary>
