@@ -177,6 +177,8 @@ namespace BriteTix
                         Step2panel.Opacity = 1;
 
                         step2image.StepComplete = false;
+                        step1completetimer.Stop();
+                        pairbtn.IsEnabled = false;
                     }
                 }
                 else if (stepnum == 1)
