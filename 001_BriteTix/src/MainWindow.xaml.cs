@@ -13,12 +13,12 @@ namespace BriteTix
         {
             InitializeComponent();
 
-            blackwidowv3pro.SetValue(UserControl1.ProductNameProperty, Res.StrResource.blackwidowv3pro);
-            huntsmanmini.SetValue(UserControl1.ProductNameProperty, Res.StrResource.huntsmanmini);
-            protype.SetValue(UserControl1.ProductNameProperty, Res.StrResource.protype);
-            protypeultra.SetValue(UserControl1.ProductNameProperty, Res.StrResource.protypeultra);
-            bwv4minihs.SetValue(UserControl1.ProductNameProperty, Res.StrResource.bwv4minihs);
-            blackwidowv4pro75.SetValue(UserControl1.ProductNameProperty, Res.StrResource.blackwidowv4pro75);
+            blackwidowv3pro.ProductName = Res.StrResource.blackwidowv3pro;
+            huntsmanmini.ProductName = Res.StrResource.huntsmanmini;
+            protype.ProductName = Res.StrResource.protype;
+            protypeultra.ProductName = Res.StrResource.protypeultra;
+            bwv4minihs.ProductName = Res.StrResource.bwv4minihs;
+            blackwidowv4pro75.ProductName = Res.StrResource.blackwidowv4pro75;
         }
 
         private void Dev_Click(object sender, RoutedEventArgs e)
