@@ -20,7 +20,7 @@ namespace BriteTix
         private Common.VidPid donglevidpid;
         private Common.VidPid kbvidpid;
         private bool dongleconn;
-        private bool mouseconn;
+        private bool kbconn;
         private System.ComponentModel.BackgroundWorker wiredpairing = new System.ComponentModel.BackgroundWorker();
         private System.ComponentModel.BackgroundWorker wirelesspairing = new System.ComponentModel.BackgroundWorker();
         private DispatcherTimer step1completetimer = new DispatcherTimer();
@@ -63,11 +63,11 @@ namespace BriteTix
             {
                 if (e.IsConnected())
                 {
-                    mouseconn = true;
+                    kbconn = true;
                 }
                 else
                 {
-                    mouseconn = false;
+                    kbconn = false;
                 }
             }
 
@@ -200,7 +200,7 @@ namespace BriteTix
                     step1image.StepComplete = false;
                 }
 
-                if (mouseconn == true)
+                if (kbconn == true)
                 {
                     Step2panel.Opacity = 0.35;
                     step2image.StepComplete = true;
@@ -211,7 +211,7 @@ namespace BriteTix
                     step2image.StepComplete = false;
                 }
 
-                if ((dongleconn == true) && (mouseconn == true))
+                if ((dongleconn == true) && (kbconn == true))
                 {
                     pairbtn.IsEnabled = true;
                 }
@@ -282,11 +282,11 @@ namespace BriteTix
             {
                 if (Common.device.IsExist(Convert.ToUInt32(kbvidpid.GetVID(), 16), Convert.ToUInt32(kbvidpid.GetPID(), 16), null, 1) == true)
                 {
-                    mouseconn = true;
+                    kbconn = true;
                 }
                 else
                 {
-                    mouseconn = false;
+                    kbconn = false;
                 }
             }
 
