@@ -266,7 +266,7 @@ namespace BriteTix
                 donglevidpid = Common.blackwidowv4pro75donglevidpid;
                 kbvidpid = Common.blackwidowv4pro75kbvidpid;
                 step1message.Text = Res.StrResource.conndongle;
-                step2message.Text = Res.StrResource.connmouse + " " + Res.StrResource.switchmodetowired;
+                step2message.Text = Res.StrResource.connkeyboard + " " + Res.StrResource.switchmodetowired;
             }
 
             if (Common.device.IsExist(Convert.ToUInt32(donglevidpid.GetVID(), 16), Convert.ToUInt32(donglevidpid.GetPID(), 16), null, 1) == true)
