@@ -40,7 +40,7 @@ namespace BriteTix
         public static readonly VidPid huntsmanminikbvidpid = new VidPid("1532", "0A04");
         public static readonly VidPid protypedonglevidpid = new VidPid("1532", "0A05");
         public static readonly VidPid protypeultradonglevidpid = new VidPid("1532", "0A06");
-        public static readonly VidPid protypeultrakbevidpid = new VidPid("1532", "0A07");
+        public static readonly VidPid protypeultrakbvidpid = new VidPid("1532", "0A07");
         public static readonly VidPid blackwidowv4minihsdonglevidpid = new VidPid("1532", "0A08");
         public static readonly VidPid blackwidowv4minihskbvidpid = new VidPid("1532", "0A09");
         public static readonly VidPid blackwidowv4pro75donglevidpid = new VidPid("1532", "0A0A");

@@ -248,7 +248,7 @@ namespace BriteTix
                 step2image.IsSVG = false;
                 step2image.Imagesource = new BitmapImage(new Uri("Wired/connprotypeultra.png", UriKind.Relative));
                 donglevidpid = Common.protypeultradonglevidpid;
-                kbvidpid = Common.protypeultrakbevidpid;
+                kbvidpid = Common.protypeultrakbvidpid;
             }
             else if (ProductName == Res.StrResource.bwv4minihs)
             {
