@@ -310,7 +310,7 @@ namespace BriteTix
             }
 
             step1completetimer.Interval = new TimeSpan(0, 0, 1);
-            step1completetimer.Tick += Timer_Tick;
+            step1completetimer.Tick += Step1completetimer_Tick;
 
             step2completetimer.Interval = new TimeSpan(0, 0, 5);
             step2completetimer.Tick += Step2completetimer_Tick;
@@ -332,8 +332,8 @@ namespace BriteTix
 
             Title.Content = ProductName;
 
-            wiredpairing.DoWork += Pairing_DoWork;
-            wiredpairing.RunWorkerCompleted += Pairing_RunWorkerCompleted;
+            wiredpairing.DoWork += Wiredpairing_DoWork;
+            wiredpairing.RunWorkerCompleted += Wiredpairing_RunWorkerCompleted;
 
             wirelesspairing.DoWork += Wirelesspairing_DoWork;
             wirelesspairing.RunWorkerCompleted += Wirelesspairing_RunWorkerCompleted;
@@ -399,14 +399,14 @@ namespace BriteTix
             step2completetimer.Stop();
         }
 
-        private void Timer_Tick(object sender, EventArgs e)
+        private void Step1completetimer_Tick(object sender, EventArgs e)
         {
             pairbtn.IsEnabled = true;
 
             step1completetimer.Stop();
         }
 
-        private void Pairing_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
+        private void Wiredpairing_RunWorkerCompleted(object sender, System.ComponentModel.RunWorkerCompletedEventArgs e)
         {
             int result = Convert.ToInt32(e.Result);
 
@@ -456,7 +456,7 @@ namespace BriteTix
             backbtn.IsEnabled = true;
         }
 
-        private void Pairing_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
+        private void Wiredpairing_DoWork(object sender, System.ComponentModel.DoWorkEventArgs e)
         {
             e.Result = Common.WiredPair(donglevidpid, kbvidpid);
         }
