@@ -9,9 +9,7 @@ namespace BriteTix
     {
         private App()
         {
-            CLocalize CurrentName = CLocalize.getInstance();
-
-            System.Threading.Thread.CurrentThread.CurrentUICulture = CurrentName.getCulture();
+            System.Threading.Thread.CurrentThread.CurrentUICulture = CLocalize.getInstance().getCulture();
         }
     }
 }
