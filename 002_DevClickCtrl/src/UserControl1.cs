@@ -49,8 +49,7 @@ namespace DevClickCtrl
         private void RaiseClickEvent()
         {
             // RaiseEvent sets this control as the event's source.
-            RoutedEventArgs newEventArgs = new RoutedEventArgs(UserControl1.ClickEvent);
-            RaiseEvent(newEventArgs);
+            RaiseEvent(new RoutedEventArgs(UserControl1.ClickEvent));
         }
 
         private void OnClick()
